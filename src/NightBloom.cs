@@ -137,6 +137,17 @@ static class ECSExtensions
 		return System.Runtime.InteropServices.Marshal.PtrToStructure<T>(native);
 	}
 
+	/// <summary>
+	/// This writes the struct's bytes back as the entity's component, the reverse of Read.
+	/// </summary>
+	public static unsafe void Write<T>(this Unity.Entities.Entity entity, T componentData) where T : struct
+	{
+		var cType = new Unity.Entities.ComponentType(Il2CppInterop.Runtime.Il2CppType.Of<T>());
+		byte[] bytes = StructureToByteArray(componentData);
+		fixed (byte* data = bytes)
+			Core.EntityManager.SetComponentDataRaw(entity, cType.TypeIndex, data, bytes.Length);
+	}
+
 	public static bool Has<T>(this Unity.Entities.Entity entity)
 	{
 		var cType = new Unity.Entities.ComponentType(Il2CppInterop.Runtime.Il2CppType.Of<T>());

@@ -302,8 +302,8 @@ internal static class FarmService
         if (!alerts.Allow(key, Now, remind))
             return;
 
-        // Alerts skip the castle owner, while harvest reports include them.
-        var told = Notifier.ToCastle(f.Team, f.Owner, lang => Ui.Warn(make(lang)), exceptOwner: true);
+        // An alert: held back while Notifications is off, unlike the harvest report.
+        var told = Notifier.ToCastle(f.Team, f.Owner, lang => Ui.Warn(make(lang)), alert: true);
         LogOnce(key, $"[NightBloom] Castle {f.Key}: {kind} (told {told} online player(s)).", false);
     }
 
@@ -351,7 +351,7 @@ internal static class FarmService
         // That castle's team only.
         Notifier.ToCastle(f.Team, f.Owner,
             lang => Ui.C(Lang.T(lang, "report", Ui.C(ItemNames.Summary(batch, lang, 4, InternalName), "#93e08a")), "#f3efe6"),
-            exceptOwner: false);
+            alert: false);
     }
 
     /// <summary>
