@@ -74,7 +74,7 @@ namespace BepInEx.Unity.IL2CPP
             var info = GetType().GetCustomAttribute<BepInPlugin>()
                 ?? throw new InvalidOperationException(GetType().Name + " has no [BepInPlugin].");
             Log = new ManualLogSource(info.Name);
-            Config = new ConfigFile(Path.Combine(Paths.ConfigPath, info.GUID + ".cfg"), true);
+            Config = new ConfigFile(Path.Combine(Paths.ConfigPath, info.GUID + ".cfg"), false);
         }
 
         public ManualLogSource Log { get; }
