@@ -14,20 +14,16 @@ namespace BepInEx
         {
             GUID = guid;
             Name = name;
-            Version = version;
         }
 
         public string GUID { get; }
         public string Name { get; }
-        public string Version { get; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class BepInDependency : Attribute
     {
-        public BepInDependency(string dependencyGuid) => DependencyGUID = dependencyGuid;
-
-        public string DependencyGUID { get; }
+        public BepInDependency(string dependencyGuid) { }
     }
 
     public static class Paths

@@ -37,14 +37,9 @@ namespace Unity.Entities
     {
         public enum AccessMode { ReadWrite, ReadOnly }
 
-        public ComponentType(Type type, AccessMode accessModeType = AccessMode.ReadWrite)
-        {
-            TypeIndex = TypeManager.IndexOf(type);
-            AccessModeType = accessModeType;
-        }
+        public ComponentType(Type type, AccessMode accessModeType = AccessMode.ReadWrite) => TypeIndex = TypeManager.IndexOf(type);
 
         public int TypeIndex;
-        public AccessMode AccessModeType;
     }
 
     internal static class TypeManager
@@ -61,18 +56,14 @@ namespace Unity.Entities
         }
     }
 
-    public enum EntityQueryOptions { Default = 0, IncludeDisabled = 2 }
+    /// <summary>The stand-in has no disabled entities, so IncludeDisabled changes nothing.</summary>
+    public enum EntityQueryOptions { IncludeDisabled = 2 }
 
     public struct EntityQueryBuilder : IDisposable
     {
         internal List<int> All;
-        internal EntityQueryOptions Options;
 
-        public EntityQueryBuilder(Allocator allocator)
-        {
-            All = new List<int>();
-            Options = EntityQueryOptions.Default;
-        }
+        public EntityQueryBuilder(Allocator allocator) => All = new List<int>();
 
         public EntityQueryBuilder AddAll(ComponentType type)
         {
@@ -80,11 +71,7 @@ namespace Unity.Entities
             return this;
         }
 
-        public EntityQueryBuilder WithOptions(EntityQueryOptions options)
-        {
-            Options = options;
-            return this;
-        }
+        public EntityQueryBuilder WithOptions(EntityQueryOptions options) => this;
 
         public void Dispose() { }
     }
