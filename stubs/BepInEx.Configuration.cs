@@ -30,9 +30,6 @@ public sealed class ConfigFile
 
     public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, ConfigDescription description)
     {
-        var existing = entries.OfType<ConfigEntry<T>>().FirstOrDefault(e => e.Definition.Section == section && e.Definition.Key == key);
-        if (existing != null) return existing;
-
         var entry = new ConfigEntry<T>(this, new ConfigDefinition(section, key), defaultValue, description);
         entries.Add(entry);
         loading = true;

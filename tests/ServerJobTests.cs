@@ -26,7 +26,10 @@ public class ServerJobTests
     static double Now => UnityEngine.Time.realtimeSinceStartupAsDouble;
 
     int Count(Entity chest, int item)
-        => Enumerable.Range(0, fixture.Server.Slots(chest).Length).Select(i => fixture.Server.Slots(chest)[i]).Where(s => s.ItemType.GuidHash == item).Sum(s => s.Amount);
+    {
+        var slots = fixture.Server.Slots(chest);
+        return Enumerable.Range(0, slots.Length).Select(i => slots[i]).Where(s => s.ItemType.GuidHash == item).Sum(s => s.Amount);
+    }
 
     T Read<T>(Entity e) where T : struct => fixture.Server.Em.GetComponentData<T>(e);
 
