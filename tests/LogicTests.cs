@@ -17,10 +17,10 @@ public class FertilizerTests
     public void ParseReportsBadPartsAndKeepsTheFirstOfARepeat()
     {
         var errors = new List<string>();
-        var items = Fertilizer.Parse("Bone:1, :2, nocolon, Unknown:1, Bone:3, 77:0, GraveDust:2, 123:1.5", Resolve, errors);
+        var items = Fertilizer.Parse("Bone:1, :2, nocolon, Unknown:1, Bone:3, 77:0, 78:NaN, GraveDust:2, 123:1.5", Resolve, errors);
 
         Assert.Equal(new[] { new FertilizerItem(Bone, 1), new FertilizerItem(GraveDust, 2), new FertilizerItem(123, 1.5f) }, items);
-        Assert.Equal(new[] { ":2", "nocolon", "Unknown:1", "77:0" }, errors);
+        Assert.Equal(new[] { ":2", "nocolon", "Unknown:1", "77:0", "78:NaN" }, errors);
     }
 
     [Fact]

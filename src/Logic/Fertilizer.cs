@@ -35,7 +35,7 @@ public static class Fertilizer
 
             // A guid of 0 counts as unresolved. The power must be positive and finite.
             if (guid is null or 0 || !float.TryParse(mult, NumberStyles.Float, CultureInfo.InvariantCulture, out float power)
-                || power <= 0 || float.IsInfinity(power))
+                || power <= 0 || !float.IsFinite(power))
             {
                 errors?.Add(t);
                 continue;
