@@ -350,7 +350,7 @@ internal static class FarmService
 
         // That castle's team only.
         Notifier.ToCastle(f.Team, f.Owner,
-            lang => Ui.C(Lang.T(lang, "report", Ui.C(ItemNames.Summary(batch, lang, 4, InternalName), "#93e08a")), "#f3efe6"),
+            lang => Ui.C(Lang.T(lang, "report", Ui.C(ItemNames.Summary(batch, lang, 4, InternalName), Ui.Green)), Ui.White),
             alert: false);
     }
 
@@ -986,13 +986,13 @@ internal static class FarmService
 
             if (controller == Entity.Null)
             {
-                lines.Add("  " + Ui.C(Lang.T(lang, "info_none", Ui.Command(Keywords(controllerWords))), "#f3efe6"));
-                lines.Add("  " + Ui.C(Lang.T(lang, "help_setup1", Ui.Command("'Fertilizer'")), "#a9b0c0"));
-                lines.Add("  " + Ui.C(Lang.T(lang, "help_setup2", Ui.Command("'Harvest'")), "#a9b0c0"));
+                lines.Add("  " + Ui.C(Lang.T(lang, "info_none", Ui.Command(Keywords(controllerWords))), Ui.White));
+                lines.Add("  " + Ui.C(Lang.T(lang, "help_setup1", Ui.Command("'Fertilizer'")), Ui.Grey));
+                lines.Add("  " + Ui.C(Lang.T(lang, "help_setup2", Ui.Command("'Harvest'")), Ui.Grey));
                 return lines;
             }
 
-            lines.Add("  " + Ui.C(Lang.T(lang, "info_chest", Ui.Name(ChestName(controller)), Lang.Number(lang, best, 0)), "#f3efe6"));
+            lines.Add("  " + Ui.C(Lang.T(lang, "info_chest", Ui.Name(ChestName(controller)), Lang.Number(lang, best, 0)), Ui.White));
 
             // A castle not yet processed by Tick has no Farm. The view then builds a temporary one
             // below and shows no session totals.
@@ -1018,7 +1018,7 @@ internal static class FarmService
             {
                 var left = Fertilizer.SecondsLeft(total, Settings.ConsumeIntervalSeconds.Value, Settings.ConsumeAmountPerInterval.Value, TickSeconds);
                 // A full bar stands for 7200 s of fertilizer left.
-                lines.Add(Ui.Line(Lang.T(lang, "lbl_fertilizer"), Ui.Bar(left / 7200.0, 12) + "  " + Ui.C(Lang.T(lang, "val_credits", Lang.Number(lang, total, 0), Lang.Duration(lang, left)), "#f3efe6")));
+                lines.Add(Ui.Line(Lang.T(lang, "lbl_fertilizer"), Ui.Bar(left / 7200.0, 12) + "  " + Ui.C(Lang.T(lang, "val_credits", Lang.Number(lang, total, 0), Lang.Duration(lang, left)), Ui.White)));
             }
 
             // weapon and the radius it gives, or why there is none
@@ -1032,7 +1032,7 @@ internal static class FarmService
                 double ratio = max > 0 ? current / max : 1f;
                 var guid = weapon.Read<PrefabGUID>().GuidHash;
 
-                lines.Add(Ui.Line(Lang.T(lang, "lbl_weapon"), Ui.Bar(ratio, 12) + "  " + Ui.C(Lang.T(lang, "val_weapon", ItemNames.Get(guid, lang, InternalName(guid)), Lang.Number(lang, ratio * 100, 0)), "#f3efe6")));
+                lines.Add(Ui.Line(Lang.T(lang, "lbl_weapon"), Ui.Bar(ratio, 12) + "  " + Ui.C(Lang.T(lang, "val_weapon", ItemNames.Get(guid, lang, InternalName(guid)), Lang.Number(lang, ratio * 100, 0)), Ui.White)));
                 radius = Settings.RadiusForTier(tier);
             }
             else if (noWeapon)
@@ -1048,7 +1048,7 @@ internal static class FarmService
                 radius = Settings.NoWeaponRadius.Value;
             }
 
-            lines.Add(Ui.Line(Lang.T(lang, "lbl_radius"), Ui.C(Lang.Number(lang, radius, 0) + " m", "#f3efe6")));
+            lines.Add(Ui.Line(Lang.T(lang, "lbl_radius"), Ui.C(Lang.Number(lang, radius, 0) + " m", Ui.White)));
 
             // output chests and what stands ripe around the controller
             var outputs = LinkedHarvestChests(controller, TeamOf(controller), all, harvestWords, Settings.ChestLinkRadius.Value);
@@ -1061,9 +1061,9 @@ internal static class FarmService
                 var names = outputs
                     .OrderBy(o => math.distance(chestPos, o.Read<Translation>().Value.xz))
                     .Take(3)
-                    .Select(o => Ui.Name(ChestName(o)) + Ui.C(" " + Lang.Number(lang, math.distance(chestPos, o.Read<Translation>().Value.xz), 0) + " m", "#5f6577"));
-                var list = string.Join(Ui.C(", ", "#5f6577"), names);
-                if (outputs.Count > 3) list += Ui.C(" " + Lang.T(lang, "report_more", outputs.Count - 3), "#5f6577");
+                    .Select(o => Ui.Name(ChestName(o)) + Ui.C(" " + Lang.Number(lang, math.distance(chestPos, o.Read<Translation>().Value.xz), 0) + " m", Ui.Dim));
+                var list = string.Join(Ui.C(", ", Ui.Dim), names);
+                if (outputs.Count > 3) list += Ui.C(" " + Lang.T(lang, "report_more", outputs.Count - 3), Ui.Dim);
                 lines.Add(Ui.Line(Lang.T(lang, "lbl_chests"), list));
             }
 
@@ -1087,20 +1087,20 @@ internal static class FarmService
                     grow++;
             }
 
-            lines.Add(Ui.Line(Lang.T(lang, "lbl_plants"), Ui.C(Lang.T(lang, "val_plants", Ui.C(here.ToString(), "#93e08a"), Ui.C(grow.ToString(), "#72e3c8")), "#f3efe6")));
+            lines.Add(Ui.Line(Lang.T(lang, "lbl_plants"), Ui.C(Lang.T(lang, "val_plants", Ui.C(here.ToString(), Ui.Green), Ui.C(grow.ToString(), Ui.Teal)), Ui.White)));
 
             // growth rate now in effect
-            lines.Add(Ui.Line(Lang.T(lang, "lbl_growth"), Ui.C("×" + Lang.Number(lang, System.Math.Max(1f, Settings.GrowthSpeedMultiplier.Value), 1), "#f3efe6")));
+            lines.Add(Ui.Line(Lang.T(lang, "lbl_growth"), Ui.C("×" + Lang.Number(lang, System.Math.Max(1f, Settings.GrowthSpeedMultiplier.Value), 1), Ui.White)));
 
             if (existing != null && existing.Full)
                 lines.Add("  " + Ui.Warn(Lang.T(lang, "info_full")));
 
             // session totals
             if (existing == null || existing.PlantsHarvested == 0)
-                lines.Add(Ui.Line(Lang.T(lang, "lbl_session"), Ui.C(Lang.T(lang, "val_nothing"), "#5f6577")));
+                lines.Add(Ui.Line(Lang.T(lang, "lbl_session"), Ui.C(Lang.T(lang, "val_nothing"), Ui.Dim)));
             else
             {
-                lines.Add(Ui.Line(Lang.T(lang, "lbl_session"), Ui.C(Lang.Number(lang, existing.PlantsHarvested, 0), "#f3efe6") + "  " + Ui.C(ItemNames.Summary(existing.Items, lang, 3, InternalName), "#a9b0c0")));
+                lines.Add(Ui.Line(Lang.T(lang, "lbl_session"), Ui.C(Lang.Number(lang, existing.PlantsHarvested, 0), Ui.White) + "  " + Ui.C(ItemNames.Summary(existing.Items, lang, 3, InternalName), Ui.Grey)));
             }
         }
         finally

@@ -25,7 +25,7 @@ internal static class Notifier
     public static void Send(User user, string text)
     {
         // Long text goes out as several messages, each small enough for a FixedString512Bytes.
-        foreach (var piece in Ui.Fit(text, 500))
+        foreach (var piece in Ui.Fit(text, Ui.MaxBytes))
         {
             FixedString512Bytes message = piece;
             ServerChatUtils.SendSystemMessageToClient(Core.EntityManager, user, ref message);
@@ -62,7 +62,7 @@ internal static class Notifier
 
             if (ofTheCastle && Players.AlertsOf(user.PlatformId))
             {
-                Send(user, Ui.C("NightBloom", "#c9a2ff") + Ui.C(" · ", "#5f6577")
+                Send(user, Ui.C("NightBloom", Ui.Violet) + Ui.C(" · ", Ui.Dim)
                     + make(Players.LanguageOf(user.PlatformId)));
                 n++;
             }
