@@ -57,7 +57,7 @@ static class Core
 		// The next tick starts at zero, so the first farm check runs on the first frame after
 		// Ready. After that it runs every 5 s.
 		if (now < nextTick) return;
-		nextTick = now + 5;
+		nextTick = now + NightBloom.Services.FarmService.TickSeconds;
 		NightBloom.Services.FarmService.TickSafe();
 	}
 

@@ -203,7 +203,7 @@ internal static class Settings
         => tier is >= 1 and <= 11 ? Math.Max(0f, tierDurability[tier].Value) : 2f;
 
     public static int CreditsPerTick()
-        => Fertilizer.PerTick(ConsumeIntervalSeconds.Value, ConsumeAmountPerInterval.Value, 5f);
+        => Fertilizer.PerTick(ConsumeIntervalSeconds.Value, ConsumeAmountPerInterval.Value, Services.FarmService.TickSeconds);
 
     // ---- values on screen and from chat -------------------------------------
     public static Entry Find(string name)
