@@ -220,8 +220,8 @@ internal static class FarmService
             return;
 
         // total credits over every fertilizer
-        int credits(int guid) => ItemCount(inv, guid);
-        var total = Fertilizer.Credits(ferts, credits);
+        int countOf(int guid) => ItemCount(inv, guid);
+        var total = Fertilizer.Credits(ferts, countOf);
 
         Alert(f, ref f.Empty, total < 0.01, "empty", 2 * 3600.0, lang => Lang.T(lang, "alert_empty"));
 
@@ -266,7 +266,7 @@ internal static class FarmService
         // idle farm keeps its stock.
         if (grown > 0 || harvested > 0)
         {
-            var plan = Fertilizer.Plan(ferts, credits, Settings.CreditsPerTick(), out _);
+            var plan = Fertilizer.Plan(ferts, countOf, Settings.CreditsPerTick(), out _);
 
             foreach (var (fert, amount) in plan)
                 ConsumeItem(inv, new PrefabGUID(fert), amount);
@@ -542,24 +542,23 @@ internal static class FarmService
 
             foreach (var (index, item, amount) in pending)
             {
-                // Store returns the part it could not place, so `taken` holds what is still
-                // unstored and `leftover` holds what went into the chests. For example, 7 pending
-                // with 2 unplaced gives `taken` 2 and `leftover` 5.
-                var taken = Store(sgm, order, item, amount);
-                var leftover = amount - taken;
+                // Store returns the part it could not place. For example, 7 pending with 2
+                // unplaced gives `placed` 5.
+                var unplaced = Store(sgm, order, item, amount);
+                var placed = amount - unplaced;
 
-                if (leftover > 0)
+                if (placed > 0)
                 {
                     // Only the stored part is recorded and counted towards the totals, even when
                     // the plant stays. Its slot index lets a later tick pay out just the rest.
-                    stored.Add((index, leftover));
-                    Add(f.Items, item.GuidHash, leftover);
-                    Add(f.SinceReport, item.GuidHash, leftover);
+                    stored.Add((index, placed));
+                    Add(f.Items, item.GuidHash, placed);
+                    Add(f.SinceReport, item.GuidHash, placed);
                 }
 
                 // Any unplaced amount keeps the plant alive, marks the farm full and ends this
                 // tick's harvest.
-                if (taken > 0)
+                if (unplaced > 0)
                     fitsAll = false;
             }
 
@@ -581,12 +580,12 @@ internal static class FarmService
                 if (stored.Count <= 0 || !em.Exists(e) || !em.TryGetBuffer<YieldResourcesOnDamageTaken>(e, ref left))
                     break;
 
-                foreach (var (index, restore) in stored)
+                foreach (var (index, placed) in stored)
                 {
                     if (index >= left.Length) continue;
                     var y = left[index];
                     // Never past the amount the plant actually carries.
-                    y.AmountTaken = System.Math.Min(y.Amount, y.AmountTaken + restore);
+                    y.AmountTaken = System.Math.Min(y.Amount, y.AmountTaken + placed);
                     left[index] = y;
                 }
                 break;
@@ -1005,10 +1004,10 @@ internal static class FarmService
             if (!TryGetExternalInventory(controller, out var inv))
                 return lines;
 
-            int credits(int guid) => ItemCount(inv, guid);
+            int countOf(int guid) => ItemCount(inv, guid);
 
             // credits, and how long they last with the current settings
-            var total = Fertilizer.Credits(Settings.Fertilizers(null), credits);
+            var total = Fertilizer.Credits(Settings.Fertilizers(null), countOf);
 
             if (total < 0.01)
             {
@@ -1022,7 +1021,7 @@ internal static class FarmService
             }
 
             // weapon and the radius it gives, or why there is none
-            var weapon = BestWeapon(inv, out var tier, out var noWeapon, out var brokenWeapon);
+            var weapon = BestWeapon(inv, out var tier, out var onlyBroken, out var brokenWeapon);
             float radius;
 
             if (weapon != Entity.Null)
@@ -1035,9 +1034,9 @@ internal static class FarmService
                 lines.Add(Ui.Line(Lang.T(lang, "lbl_weapon"), Ui.Bar(ratio, 12) + "  " + Ui.C(Lang.T(lang, "val_weapon", ItemNames.Get(guid, lang, InternalName(guid)), Lang.Number(lang, ratio * 100, 0)), Ui.White)));
                 radius = Settings.RadiusForTier(tier);
             }
-            else if (noWeapon)
+            else if (onlyBroken)
             {
-                // noWeapon implies a broken weapon was found, so brokenWeapon is set here.
+                // onlyBroken implies a broken weapon was found, so brokenWeapon is set here.
                 var guid = brokenWeapon.Read<PrefabGUID>().GuidHash;
                 lines.Add(Ui.Line(Lang.T(lang, "lbl_weapon"), Ui.Bad(Lang.T(lang, "val_weapon_broken", ItemNames.Get(guid, lang, InternalName(guid))))));
                 radius = Settings.NoWeaponRadius.Value;
