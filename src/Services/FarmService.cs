@@ -231,7 +231,7 @@ internal static class FarmService
             return;
 
         var center = controller.Read<Translation>().Value.xz;
-        var weapon = BestWeapon(inv, out var tier, out var onlyBroken, out var broken);
+        var weapon = BestWeapon(inv, out var tier, out var onlyBroken, out _);
 
         Alert(f, ref f.Broken, weapon == Entity.Null && onlyBroken, "broken", 2 * 3600.0, lang => Lang.T(lang, "alert_broken"));
 
@@ -636,8 +636,7 @@ internal static class FarmService
         if (!chest.Has<NameableInteractable>())
             return string.Empty;
 
-        var shown = chest.Read<NameableInteractable>().Name;
-        return shown.ToString();
+        return chest.Read<NameableInteractable>().Name.ToString();
     }
 
     /// <summary>A chest counts when its name contains one of the keywords.</summary>
