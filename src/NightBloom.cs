@@ -367,16 +367,16 @@ static class Players
 
 	static System.Collections.Generic.Dictionary<ulong, Pref> prefs = new();
 
-	static string Path_ => System.IO.Path.Combine(BepInEx.Paths.ConfigPath, "NightBloom", "players.json");
+	static string FilePath => System.IO.Path.Combine(BepInEx.Paths.ConfigPath, "NightBloom", "players.json");
 
 	public static void Load()
 	{
 		try
 		{
 			// With no file, the choices stay as they are, which is empty at startup.
-			if (!System.IO.File.Exists(Path_)) return;
+			if (!System.IO.File.Exists(FilePath)) return;
 			// JSON object keys are strings, so ids are stored as text and parsed back here.
-			var raw = System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, Pref>>(System.IO.File.ReadAllText(Path_));
+			var raw = System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, Pref>>(System.IO.File.ReadAllText(FilePath));
 			if (raw == null) return;
 			// The map is replaced only after a successful parse. Entries with non-numeric keys or
 			// null values are dropped. If parsing throws, the previous map is kept.
@@ -395,14 +395,14 @@ static class Players
 		try
 		{
 			// This creates the NightBloom config folder the first time anything is saved.
-			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path_));
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(FilePath));
 			var raw = new System.Collections.Generic.Dictionary<string, Pref>();
 			foreach (var (id, pref) in prefs) raw[id.ToString()] = pref;
 			// Writing to a temporary file first means a failed write leaves the previous
 			// players.json untouched.
-			string tmp = Path_ + ".tmp";
+			string tmp = FilePath + ".tmp";
 			System.IO.File.WriteAllText(tmp, System.Text.Json.JsonSerializer.Serialize(raw, new System.Text.Json.JsonSerializerOptions { WriteIndented = true }));
-			System.IO.File.Copy(tmp, Path_, true);
+			System.IO.File.Copy(tmp, FilePath, true);
 			System.IO.File.Delete(tmp);
 		}
 		catch (System.Exception e)
