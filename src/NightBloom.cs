@@ -1,8 +1,6 @@
 using System;
-using VampireCommandFramework;
 
 namespace NightBloom;
-#region Elements
 
 /// <summary>
 /// Static entry point for the server side. Ready turns true once, after the server world and script
@@ -447,5 +445,3 @@ static class Players
 		Save();
 	}
 }
-
-#endregion
