@@ -265,8 +265,8 @@ internal static class Settings
             if (!double.TryParse(raw.Replace(',', '.'), System.Globalization.NumberStyles.Float,
                     System.Globalization.CultureInfo.InvariantCulture, out double d) || double.IsNaN(d) || double.IsInfinity(d))
             { error = "number"; return false; }
-            // The range is checked before rounding. For an int entry with max 1440, 1440.4 passes
-            // and becomes 1440.
+            // The range is checked before rounding, so for an int entry with max 1440, 1440.4 is
+            // refused.
             if (d < e.Min || d > e.Max)
             { error = e.Min.ToString(System.Globalization.CultureInfo.InvariantCulture) + " - " +
                       e.Max.ToString(System.Globalization.CultureInfo.InvariantCulture); return false; }
