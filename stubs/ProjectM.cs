@@ -58,7 +58,6 @@ namespace ProjectM.Shared
 
 namespace ProjectM.Scripting
 {
-    using ProjectM.Shared;
     using Stunlock.Core;
 
     public sealed class ServerScriptMapper : ComponentSystemBase
